@@ -6,6 +6,8 @@ namespace WorldOfWar {
     class Button:ClickableShape,Drawable {
 
         public const int generalMargin = 5;
+        public const int ALIGN_LEFT = 0;
+        public const int ALIGN_RIGHT = 2;
 
         public int align;
         public SpriteFont font;

@@ -21,6 +21,7 @@ namespace WorldOfWar
         Debugger debugger = null;
         GameHandler handler;
         bool mousetouches =false;
+        bool backPressed = false;
         int frameCounter;
         int frameTime;
         PrimitiveBatch primitiveBatch;
@@ -100,20 +101,25 @@ namespace WorldOfWar
         {
             base.Update(gameTime);
           
-            // This is checked on every update, so pressedButtonBack is called each frame while
-            // Back stays pressed.
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+            // Back, or Escape on a keyboard, calls pressedButtonBack once per press: backPressed
+            // remembers that it was down last frame.
+            bool back = GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed
+                || Keyboard.GetState().IsKeyDown(Keys.Escape);
+            if (back && !backPressed)
             {
                 handler.pressedButtonBack();
             }
+            backPressed = back;
           
             TouchCollection touch = TouchPanel.GetState();
+            MouseState mouse = Mouse.GetState();
+            // The left mouse button stands in for a finger on the desktop.
             // Only the first touch point is read. mousetouches remembers that a finger was down
             // last frame, so a held touch triggers mouseHit once, not every frame.
-            if (touch.Count > 0) {
-                TouchLocation tl = touch.ElementAt(0);
+            if (touch.Count > 0 || mouse.LeftButton == ButtonState.Pressed) {
+                Vector2 position = touch.Count > 0 ? touch.ElementAt(0).Position : new Vector2(mouse.X, mouse.Y);
                 if (!mousetouches)
-                    handler.mouseHit(tl.Position);
+                    handler.mouseHit(position);
                 mousetouches = true;
             }else
                 mousetouches = false;

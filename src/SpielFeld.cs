@@ -13,8 +13,8 @@ namespace WorldOfWar
 		/// <summary>
 		/// Size of the cell grid, which sets the extent of the map.
 		/// </summary>
-		public const int maxWidth = 27;
-		public const int maxHeight = 50;
+		public const int dimX = 27;
+		public const int dimY = 50;
 
 		private const int refX = -6;
 		private const int refY = -19;

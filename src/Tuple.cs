@@ -8,6 +8,8 @@ namespace WorldOfWar
     {
         public T1 a;
         public T2 b;
+        public T1 Item1 { get { return a; } }
+        public T2 Item2 { get { return b; } }
 
         public Tuple(T1 a, T2 b)
         {
