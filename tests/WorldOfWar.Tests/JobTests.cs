@@ -15,7 +15,7 @@ namespace WorldOfWar.Tests
         public void StartShowsTheMainMenu()
         {
             Menu();
-            game.RunOneFrame();
+            OnGameThread(() => game.RunOneFrame());
 
             Assert.Equal(480, game.GraphicsDevice.PresentationParameters.BackBufferWidth);
             Assert.Equal(800, game.GraphicsDevice.PresentationParameters.BackBufferHeight);

@@ -1,24 +1,47 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
-[assembly: CollectionBehavior(MaxParallelThreads = 1)]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace WorldOfWar.Tests
 {
     /// <summary>
-    /// The one Game1 of the test run, made by the first test that asks for it. xunit runs every
-    /// test on its single worker thread, so the game's OpenGL work stays on one thread.
+    /// The one Game1 of the test run, made by the first test that asks for it. Tests run one at a
+    /// time on xunit's threads; the game's OpenGL work runs on one thread of its own.
     /// </summary>
     static class TestGame
     {
         public static Game1 game;
         static SpriteBatch spriteBatch;
         static PrimitiveBatch primitiveBatch;
+        static readonly BlockingCollection<Action> glWork = new BlockingCollection<Action>();
+
+        static TestGame()
+        {
+            new Thread(() => { foreach (Action a in glWork.GetConsumingEnumerable()) a(); }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Runs the action on the thread that created the game and waits for it.
+        /// </summary>
+        public static void OnGameThread(Action action)
+        {
+            ExceptionDispatchInfo error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                glWork.Add(() => { try { action(); } catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); } done.Set(); });
+                done.Wait();
+            }
+            error?.Throw();
+        }
 
         /// <summary>
         /// Starts the game on first use, goes back to the menu and seeds Res.random.
@@ -26,12 +49,13 @@ namespace WorldOfWar.Tests
         public static void Menu(int seed = 1)
         {
             if (game == null)
-            {
-                game = new Game1();
-                game.RunOneFrame();
-                spriteBatch = new SpriteBatch(game.GraphicsDevice);
-                primitiveBatch = new PrimitiveBatch(game.GraphicsDevice);
-            }
+                OnGameThread(() =>
+                {
+                    game = new Game1();
+                    game.RunOneFrame();
+                    spriteBatch = new SpriteBatch(game.GraphicsDevice);
+                    primitiveBatch = new PrimitiveBatch(game.GraphicsDevice);
+                });
             if (GameHandler.handler.listener != null)
                 GameHandler.handler.pressedButtonBack();
             Res.random = new Random(seed);
@@ -73,8 +97,11 @@ namespace WorldOfWar.Tests
         /// </summary>
         public static void Draw()
         {
-            GameHandler.handler.draw(spriteBatch, primitiveBatch);
-            Debugger.d.draw(spriteBatch, primitiveBatch);
+            OnGameThread(() =>
+            {
+                GameHandler.handler.draw(spriteBatch, primitiveBatch);
+                Debugger.d.draw(spriteBatch, primitiveBatch);
+            });
         }
 
         public static IEnumerable<string> Texts() { return Res.draw.OfType<Label>().Where(l => l.visible).Select(l => l.text); }
