@@ -101,8 +101,8 @@ namespace WorldOfWar.Tests
         [Fact]
         public void BotsPlanAttacksAndClickThemOnePerTick()
         {
-            Options.currentSupport = 50;
             Spiel s = StartGame(0, 4);
+            Options.currentSupport = 50;
             List<Player> bots = Players(s);
             Assert.All(bots, b => Assert.Matches("^Bot[1-4] (Norik|Riky|Tom)$", b.name));
             s.spielfeld.lander.ForEach(l => l.truppenStarke = 2);
@@ -122,7 +122,6 @@ namespace WorldOfWar.Tests
 
             for (int i = 0; i < 300 && LabelAt(90, 770).StartsWith("Bot1"); i++)
                 Tick();
-            Options.currentSupport = 0;
             Assert.StartsWith("Bot2 ", LabelAt(90, 770));
             string[] handicap = Log().Last(m => m.StartsWith("Handicap: ")).Substring(10).Split('/');
             Assert.Equal(System.Math.Round(int.Parse(handicap[1]) * 1.5), int.Parse(handicap[0]));
@@ -188,9 +187,6 @@ namespace WorldOfWar.Tests
             Assert.Equal(("35", 35), (LabelAt(300, 280), Options.landSize));
             Assert.Equal(("50%", 50), (LabelAt(280, 400), Options.currentSupport));
 
-            Options.calcTimerTicks(50);
-            Options.landSize = 55;
-            Options.currentSupport = 0;
             Tap("Back");
             Assert.Null(GameHandler.handler.listener);
         }

@@ -61,7 +61,6 @@ namespace WorldOfWar.Tests
             GameTimer.timer.addActionListener(recorder);
             for (int i = 0; i < 50; i++)
                 GameTimer.timer.update(new GameTime());
-            Options.calcTimerTicks(50);
             Assert.Equal(10, recorder.actions.Count(a => a == "tick"));
         }
 
@@ -226,7 +225,6 @@ namespace WorldOfWar.Tests
             Res.random = new Random(5);
             Options.landSize = 75;
             SpielFeld map = new SpielFeld(null);
-            Options.landSize = 55;
             Assert.True(smallLands > map.lander.Count);
             foreach (Land l in map.lander)
                 Assert.All(l.gebiete, g => Assert.Equal(l.id, Gebiet.felder[g.x, g.y]));

@@ -44,7 +44,8 @@ namespace WorldOfWar.Tests
         }
 
         /// <summary>
-        /// Starts the game on first use, goes back to the menu and seeds Res.random.
+        /// Starts the game on first use, goes back to the menu, puts the options back to their
+        /// defaults and seeds Res.random.
         /// </summary>
         public static void Menu(int seed = 1)
         {
@@ -58,6 +59,9 @@ namespace WorldOfWar.Tests
                 });
             if (GameHandler.handler.listener != null)
                 GameHandler.handler.pressedButtonBack();
+            Options.calcTimerTicks(50);
+            Options.landSize = 55;
+            Options.currentSupport = 0;
             Res.random = new Random(seed);
         }
 
