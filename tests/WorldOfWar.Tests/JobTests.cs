@@ -134,14 +134,7 @@ namespace WorldOfWar.Tests
             List<Player> players = Players(s);
             Player me = players[0], bot = players[1];
             while (bot.lander.Count > 0)
-            {
-                Land target = bot.lander.First(l => l.nachbarLander.Any(n => n.besitzer == me));
-                Land own = target.nachbarLander.First(n => n.besitzer == me);
-                own.truppenStarke = 8;
-                target.truppenStarke = 1;
-                Tap(own);
-                Tap(target);
-            }
+                Conquer(bot.lander.First(l => l.nachbarLander.Any(n => n.besitzer == me)), me);
 
             Assert.True(bot.defeated);
             Assert.NotNull(Popup(bot.name + " defeated"));

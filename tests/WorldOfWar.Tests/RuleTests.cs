@@ -130,11 +130,7 @@ namespace WorldOfWar.Tests
                 me.lander.Add(l);
                 l.besitzer = me;
             }
-            Land own = last.nachbarLander.First(n => n.besitzer == me);
-            own.truppenStarke = 8;
-            last.truppenStarke = 1;
-            Tap(own);
-            Tap(last);
+            Conquer(last, me);
             Assert.True(first.defeated);
             Assert.Contains(first.name + " defeated", Log());
 

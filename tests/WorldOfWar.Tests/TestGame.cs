@@ -156,6 +156,18 @@ namespace WorldOfWar.Tests
             return s.spielfeld.lander.Select(l => l.besitzer).Distinct().OrderBy(p => p.bot).ThenBy(p => p.name).ToList();
         }
 
+        /// <summary>
+        /// Attacks the target from a neighbouring land of the attacker, 8 troops against 1: a sure win.
+        /// </summary>
+        public static void Conquer(Land target, Player attacker)
+        {
+            Land own = target.nachbarLander.First(n => n.besitzer == attacker);
+            own.truppenStarke = 8;
+            target.truppenStarke = 1;
+            Tap(own);
+            Tap(target);
+        }
+
         public static Land EnemyNeighbour(Land l) { return l.nachbarLander.First(n => n.besitzer != l.besitzer); }
 
         public static Land FrontLand(Player p) { return p.lander.First(l => l.nachbarLander.Any(n => n.besitzer != p)); }
