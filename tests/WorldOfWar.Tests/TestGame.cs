@@ -124,11 +124,9 @@ namespace WorldOfWar.Tests
             return string.Join(" ", Field<List<Tuple<string, int>>>(l, "lines").Select(t => t.a.Trim()));
         }
 
-        public static IEnumerable<PopupMessage> Popups() { return Res.draw.OfType<PopupMessage>(); }
-
         public static PopupMessage Popup(string text)
         {
-            return Popups().LastOrDefault(p => Text(Field<LabelMultipleLines>(p, "label")) == text);
+            return Res.draw.OfType<PopupMessage>().LastOrDefault(p => Text(Field<LabelMultipleLines>(p, "label")) == text);
         }
 
         /// <summary>
