@@ -23,6 +23,10 @@ namespace WorldOfWar
             {
                 attacksMin = 1;
             }
+            else
+            {
+                attacksMin = 0;
+            }
         }
 
         protected override bool think()

@@ -53,11 +53,16 @@ namespace WorldOfWar
                 {
                     maxIndex = cmps.Count() / 4;
                 }
+                // With the minimum made and no pair rated zero or better, nothing is attacked.
+                else if (maxIndex == 0 && attacksMade >= this.attacksMin)
+                {
+                    return thought;
+                }
 
                 // Up to 5 random tries to find a pair whose source has more than one troop.
                 for (int i = 0; i < 5; i++)
                 {
-                    // Next(0, maxIndex) excludes maxIndex; when maxIndex is 0 it always returns 0.
+                    // Next(0, maxIndex) excludes maxIndex; when maxIndex is 0, below the minimum, it returns 0.
                     int rand = Res.random.Next(0, maxIndex);
                     Tuple<Land, Land> nice = cmps.ElementAt(rand);
                     if (nice.Item1.truppenStarke > 1)

@@ -155,6 +155,7 @@ namespace WorldOfWar
                 if (ausgewahltesLand != null)
                 {
                     ausgewahltesLand.selected = false;
+                    ausgewahltesLand = null;
                 }
 
                 if (land.truppenStarke > 1)
@@ -194,6 +195,12 @@ namespace WorldOfWar
             }
                 
             actor = null;
+            // The selection belongs to the player whose turn ends.
+            if (ausgewahltesLand != null)
+            {
+                ausgewahltesLand.selected = false;
+                ausgewahltesLand = null;
+            }
 
             Player current;
             do

@@ -88,6 +88,30 @@ namespace WorldOfWar.Tests
             Assert.True(ButtonOf("End Turn").hidden);
         }
 
+        [Fact]
+        public void TheSelectionEndsWithAFailedReselectAndWithTheTurn()
+        {
+            Spiel s = StartGame(2, 0);
+            Player me = Players(s)[0];
+            Land own = FrontLand(me), weak = me.lander.First(l => l != own);
+            own.truppenStarke = 8;
+            weak.truppenStarke = 1;
+            Tap(own);
+            Tap(weak);
+            Tap(EnemyNeighbour(own));
+            Assert.Equal(8, own.truppenStarke);
+
+            Land selected = me.lander.First(l => l.nachbarLander.Any(n => n.besitzer == me));
+            selected.truppenStarke = 8;
+            Tap(selected);
+            Tap("End Turn");
+            Assert.Equal("Player 2's turn", LabelAt(90, 770));
+            int troops = selected.truppenStarke;
+            Tap(selected.nachbarLander.First(n => n.besitzer == me));
+            Assert.Equal(troops, selected.truppenStarke);
+            Assert.False(selected.selected);
+        }
+
         static HashSet<Land> Group(Land start)
         {
             var group = new HashSet<Land> { start };
