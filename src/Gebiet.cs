@@ -131,7 +131,7 @@ namespace WorldOfWar
         /// </summary>
         public static List<Leerraum> checkSpaces()
         {
-            List<Leerraum> latte_maccio = new List<Leerraum>();
+            List<Leerraum> spaces = new List<Leerraum>();
 
              for (int x = 0; x < SpielFeld.dimX; x++)
             {
@@ -139,7 +139,7 @@ namespace WorldOfWar
                 {
                     if (felder[x, y] == (byte)0)
                     {
-                        latte_maccio.Add(new Leerraum(x, y));
+                        spaces.Add(new Leerraum(x, y));
                     }
                 }
             }
@@ -155,7 +155,7 @@ namespace WorldOfWar
                      }
                  }
              }
-            return latte_maccio;
+            return spaces;
         }
 
         /** check, if a pixel can be found on this object

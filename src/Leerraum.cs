@@ -45,12 +45,12 @@ namespace WorldOfWar
 
             // Only neighbours still 0 are queued; cells queued twice are caught by the check
             // below.
-            List<Gebiet> furthur = new Gebiet(x, y).neighbors(0);
+            List<Gebiet> further = new Gebiet(x, y).neighbors(0);
 
-            while (furthur.Count() > 0)
+            while (further.Count() > 0)
             {
                 List<Gebiet> tmpNext = new List<Gebiet>();
-                foreach (Gebiet gbt in furthur)
+                foreach (Gebiet gbt in further)
                 {
                     if (feld[gbt.x, gbt.y] == 0)
                     {
@@ -59,7 +59,7 @@ namespace WorldOfWar
                         tmpNext.AddRange(gbt.neighbors(0));
                     }
                 }
-                furthur = tmpNext;
+                further = tmpNext;
             }
         }
 

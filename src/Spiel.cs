@@ -125,7 +125,7 @@ namespace WorldOfWar
                 return true;
             }
 
-            bool success = play2(land);
+            bool success = selectOrAttack(land);
             if (!success)
             {
                 // Only logs the reason; a click on a foreign land that is not a neighbour gives no
@@ -143,7 +143,7 @@ namespace WorldOfWar
             return success;
         }
 
-        private bool play2(Land land)
+        private bool selectOrAttack(Land land)
         {
             Player player = spieler.ElementAt(spielerAmZug);
             Player besitzer = land.besitzer;
