@@ -137,12 +137,10 @@ namespace WorldOfWar
             b.End();
             
             spriteBatch.Begin();
-            int ctr = 0;
             int add = 0;
             foreach (string s in strings)
             {
-                spriteBatch.DrawString(font, strings.ElementAt(ctr), new Vector2(0, timer + add), Color.White);
-                ctr++;
+                spriteBatch.DrawString(font, s, new Vector2(0, timer + add), Color.White);
                 add += 20;
             }
             spriteBatch.End();

@@ -47,7 +47,7 @@ namespace WorldOfWar
             List<Gebiet> neighborsOf = new List<Gebiet>();
             foreach (Gebiet g in neighbors)
             {
-                if (felder[(int)g.x, (int)g.y] == neededId)
+                if (felder[g.x, g.y] == neededId)
                 {
                     neighborsOf.Add(g);
                 }
@@ -62,7 +62,7 @@ namespace WorldOfWar
             List<Gebiet> neighborsOf = new List<Gebiet>();
             foreach (Gebiet g in neighbors)
             {
-                if (felder[(int)g.x, (int)g.y] != neededId)
+                if (felder[g.x, g.y] != neededId)
                 {
                     neighborsOf.Add(g);
                 }
@@ -137,7 +137,7 @@ namespace WorldOfWar
             {
                 for (int y = 0; y < SpielFeld.dimY; y++)
                 {
-                    if (felder[x, y] == (byte)0)
+                    if (felder[x, y] == 0)
                     {
                         spaces.Add(new Leerraum(x, y));
                     }
@@ -149,9 +149,9 @@ namespace WorldOfWar
              {
                  for (int y = 0; y < SpielFeld.dimY; y++)
                  {
-                     if (felder[x, y] == (byte)1)
+                     if (felder[x, y] == 1)
                      {
-                        felder[x,y] = (byte)0; // backup wieder herstellen
+                        felder[x,y] = 0; // backup wieder herstellen
                      }
                  }
              }

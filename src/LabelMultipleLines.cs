@@ -165,7 +165,7 @@ namespace WorldOfWar
 			s.Begin ();
 			int yo = this.y;
 			foreach (Tuple<String,int> t in lines) {
-				s.DrawString (this.font, t.a, new Vector2 ((int)(this.x + t.b), yo), this.color);
+				s.DrawString (this.font, t.a, new Vector2 (this.x + t.b, yo), this.color);
 				yo = yo + this.height + this.marginY;
 			}
 			s.End ();

@@ -26,7 +26,7 @@ namespace WorldOfWar
 				}
 				if (removeNull) {
 					// Removes only the first null entry per call.
-					listeners.Remove ((ActionListener)null);
+					listeners.Remove (null);
 				}
 			} catch (System.InvalidOperationException) {}
 		}

@@ -166,7 +166,7 @@ namespace WorldOfWar {
                 int origTruppenCount=bekommenTruppen;
                 // Bots get currentSupport percent extra. Math.Round rounds halves to even: 10
                 // troops with support 25 gives 12.5, which becomes 12.
-                bekommenTruppen = (int)Math.Round((float)((100f+Options.currentSupport)*bekommenTruppen/100f),0);
+                bekommenTruppen = (int)Math.Round((100f+Options.currentSupport)*bekommenTruppen/100f,0);
 
                 if (bekommenTruppen != origTruppenCount)
                     Debugger.Output("Handicap: " + bekommenTruppen + "/" + origTruppenCount);

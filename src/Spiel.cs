@@ -302,12 +302,6 @@ namespace WorldOfWar
             Player.reset();
             spieler = new List<Player>();
 
-            int players = anzHumans + anzBots;
-            int anzahlLaender = spielfeld.lander.Count();
-            // Integer division runs before the Ceiling, so the result is floored; e.g. 10 lands, 3
-            // players gives 10.
-            int playerStarke = (int)Math.Ceiling((double)(anzahlLaender * 3 / players));
-            
             for (int i = 0; i < anzHumans; i++)
             {
                 Player player = new Human(this);

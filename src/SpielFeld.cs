@@ -26,11 +26,9 @@ namespace WorldOfWar
 			this.spiel = spiel;
 			createLander ();
 
-			int c = 0;
 			foreach (Land l in lander) {
 				l.calcNachbarLander ();
 				l.calcGrenzen ();
-				c += l.grenzen.Count;
 				l.addActionListener (this.spiel);
 			}
 		}
@@ -72,12 +70,12 @@ namespace WorldOfWar
 
 		public static int toDispCoordX(float i)
 		{
-			return (int) ((float)i * 18.0f + refX);
+			return (int) (i * 18.0f + refX);
 		}
 
 		public static int toDispCoordY(float i, float j)
 		{
-			return (int) ((float)j * 16.0f + i%2.0f * -8.0f + refY);
+			return (int) (j * 16.0f + i%2.0f * -8.0f + refY);
 		}
 
 		public override bool overlap (int x, int y)
