@@ -77,7 +77,7 @@ namespace WorldOfWar
             Res.anzeige = Content.Load<Texture2D>("anzeige");
             // Textures t1..t8 fill troops[0..7]. The index is troop strength minus 1, which covers
             // strengths 1 through Land.truppenStarkeMax (8).
-            for (int i = 1; i <= 8; i++)
+            for (int i = 1; i <= Land.truppenStarkeMax; i++)
                 Res.troops[i-1] = Content.Load<Texture2D>("t" + i);
             
             debugger = new Debugger( Res.font18);            

@@ -29,7 +29,7 @@ namespace WorldOfWar
 			// Backgrounds are stretched to the fixed 480x800 portrait screen.
 			if (bg != null) {
 				spriteBatch.Begin ();
-				spriteBatch.Draw (bg, new Rectangle (0, 0, 480, 800), new Color (255, 255, 255));
+				spriteBatch.Draw (bg, new Rectangle (0, 0, 480, 800), Color.White);
 				spriteBatch.End ();
 			}
 

@@ -14,7 +14,7 @@ namespace WorldOfWar
         public static void reset()
         {
             // Fresh grid for the next map; 0 marks an empty cell.
-            felder = new byte[27, 50];
+            felder = new byte[SpielFeld.dimX, SpielFeld.dimY];
         }
 
         public Gebiet(int x, int y){

@@ -178,7 +178,7 @@ namespace WorldOfWar {
                 }
 
                 //unten, wer da unten steht bekommt unten grenzen
-                if (g.y == 49) {
+                if (g.y == SpielFeld.dimY - 1) {
                     grenzen.Add(new Rand (g.x, g.y, Rand.direction.unten));
                     // On row 49, even columns also get the two lower diagonal edges besides the
                     // bottom edge.

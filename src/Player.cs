@@ -140,7 +140,7 @@ namespace WorldOfWar {
 
         private void applySupportForPlayer(int nachschub) {
             int anzLander = lander.Count();
-            int maxStarke = anzLander * 8;
+            int maxStarke = anzLander * Land.truppenStarkeMax;
             int currStarke = this.getStarke();
 
             // Reinforcements are capped at the free capacity, so the retry loop always finds a
@@ -152,7 +152,7 @@ namespace WorldOfWar {
                 bool changed = false;
                 do {
                     Land l = lander.randomElement();
-                    if (l.truppenStarke<8) {
+                    if (l.truppenStarke<Land.truppenStarkeMax) {
                         l.truppenStarke++;
                         changed = true;
                     }

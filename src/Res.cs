@@ -51,7 +51,7 @@ namespace WorldOfWar
 			draw = new EList<Drawable> ();
 			click = new EList<ClickableShape> ();
 			random = new Random ();
-			troops = new Texture2D[8];
+			troops = new Texture2D[Land.truppenStarkeMax];
 		}
 	}
 }
