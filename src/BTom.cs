@@ -62,7 +62,8 @@ namespace WorldOfWar
                 // Up to 5 random tries to find a pair whose source has more than one troop.
                 for (int i = 0; i < 5; i++)
                 {
-                    // Next(0, maxIndex) excludes maxIndex; when maxIndex is 0, below the minimum, it returns 0.
+                    // Next(0, maxIndex) excludes maxIndex; when maxIndex is 0, below the minimum, it
+                    // returns 0.
                     int rand = Res.random.Next(0, maxIndex);
                     Tuple<Land, Land> nice = cmps.ElementAt(rand);
                     if (nice.Item1.truppenStarke > 1)
